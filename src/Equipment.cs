@@ -1,0 +1,84 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+[Serializable]
+public class Equipment
+{
+	public EquipmentID ID = EquipmentID.None;
+	public int Price = 0;
+	public int Rank = 0;
+	
+	public List<EquipmentTypevalue> typeval = new List<EquipmentTypevalue>();
+	
+	public List<EquipmentID> upgradeitem = new List<EquipmentID>();
+	
+	/// <summary>
+	/// Stays empty until the item is read from the csv file.
+	/// </summary>
+	public string desc_key = String.Empty;		// csv 파일에서 읽혀질 때 할당됨.
+	
+	public Equipment( EquipmentID itemID )
+	{
+		ID = itemID;
+		Price = 0;
+		Rank = 0;
+	}
+	
+	public EquipmentTypevalue GetEquipmentType(EquipmentType _type)
+	{
+		foreach (EquipmentTypevalue type in typeval)
+		{
+			if(type.type == _type)
+			{
+				return type;
+			}			
+		}		
+		return null;
+	}
+	
+	public EquipmentCategory GetEquipmentType( EquipmentID itemID )
+	{
+		// Category comes from the enum ordering of IDs: sword from MS1 up to HP1, gloves up to
+		// RC1, armor up to Rush_Stop, and boots from Rush_Stop on. Anything below MS1 is None.
+		if(itemID >= EquipmentID.MS1 && itemID < EquipmentID.HP1)
+		{
+			return EquipmentCategory.Sword;			
+		}
+		else if(itemID >= EquipmentID.HP1 && itemID < EquipmentID.RC1)
+		{
+			return EquipmentCategory.Gloves;			
+		}
+		else if(itemID >= EquipmentID.RC1 && itemID < EquipmentID.Rush_Stop)
+		{
+			return EquipmentCategory.Armor;			
+		}
+		else if(itemID >= EquipmentID.Rush_Stop)
+		{
+			return EquipmentCategory.Boots;			
+		}
+		else
+		{
+			return EquipmentCategory.None;			
+		}
+	}
+}
+
+
+[Serializable]
+public class EquipmentTypevalue
+{
+	public EquipmentType type;
+	public float ADDvalue = 0f;
+	public float Mulvalue = 1.0f;
+	
+	/// <summary>
+	/// The neutral bonus is adding 0 and multiplying by 1.
+	/// </summary>
+	public EquipmentTypevalue( EquipmentType _type )
+	{
+		type = _type;
+		ADDvalue = 0f;
+		Mulvalue = 1.0f;
+	}
+}

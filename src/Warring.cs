@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class Warring : MonoBehaviour {
+
+	public UILabel _title;
+	public UILabel _message;
+	
+	public void OK()
+	{
+		gameObject.SetActiveRecursively(false);
+	}
+	
+	public void Set(string title, string message)
+	{
+		if (string.IsNullOrEmpty(title) == false)
+		{
+			_title.text = Localization.instance.Get(title);
+		}
+		else
+		{
+			_title.text = string.Empty;
+		}
+		
+		if (string.IsNullOrEmpty(message) == false)
+		{
+			_message.text = Localization.instance.Get(message);
+		}
+		else
+		{
+			_message.text = string.Empty;
+		}
+	}	
+}
