@@ -737,7 +737,7 @@ public class Charactor : MonoBehaviour
 	{
 		if (game != null)
 		{
-			if (game.isEditorMode && game.editorTBMode == ClGame.ETB.NONE)
+			if (game.isEditorMode && game.editorTBMode == ClGame.EDITOR_MODE.NONE)
 				return;
 		}
 
@@ -1250,6 +1250,13 @@ public class Charactor : MonoBehaviour
 	public bool IsDead()
 	{
 		return unitState == EUnitState.US_DEAD;
+	}
+
+	// Invoked by name every second by ClAIBehaviorFollow: an idle follower walks to its unit again.
+	public void CheckFollowDistance()
+	{
+		if ( unitState == EUnitState.US_IDLE && defendUnit != null )
+			controller.SendEvent(EEventType.EVT_TARGET_OUT_OF_RANGE, EventArgs.none);
 	}
 	
 	public virtual void SetMinionAIAtNextFrame ( Transform _transform )

@@ -57,7 +57,7 @@ public class ClChampRange : ClChamp {
 		}
 		
 		// Self-miss or self-silence still spawns the projectile but marks it as a miss.
-		if((this.CCState & (CharactorCCType.CC_SELFMISS | CharactorCCType.CC_SELFSILENCE)) > 0)
+		if((this.CCState & (ECCStatus.CC_SELFMISS | ECCStatus.CC_SELFSILENCE)) > 0)
 		{
 			projClass.isMiss = true;
 		}

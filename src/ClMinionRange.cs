@@ -78,7 +78,7 @@ public class ClMinionRange : ClMinion
 			projClass.MagicalDamage = curAP*(projClass.isCrit ? 2 : 1);
 		}		
 		
-		if((this.CCState & (CharactorCCType.CC_SELFMISS | CharactorCCType.CC_SELFSILENCE)) > 0)
+		if((this.CCState & (ECCStatus.CC_SELFMISS | ECCStatus.CC_SELFSILENCE)) > 0)
 		{
 			projClass.isMiss = true;
 		}		

@@ -39,21 +39,21 @@ public class Equipment
 	
 	public EquipmentCategory GetEquipmentType( EquipmentID itemID )
 	{
-		// Category comes from the enum ordering of IDs: sword from MS1 up to HP1, gloves up to
-		// RC1, armor up to Rush_Stop, and boots from Rush_Stop on. Anything below MS1 is None.
-		if(itemID >= EquipmentID.MS1 && itemID < EquipmentID.HP1)
+		// Category comes from the enum ordering of IDs: sword from Sword_1 up to Gloves_1, gloves up to
+		// Armor_1, armor up to Boots_1, and boots from Boots_1 on. Anything below Sword_1 is None.
+		if(itemID >= EquipmentID.Sword_1 && itemID < EquipmentID.Gloves_1)
 		{
 			return EquipmentCategory.Sword;			
 		}
-		else if(itemID >= EquipmentID.HP1 && itemID < EquipmentID.RC1)
+		else if(itemID >= EquipmentID.Gloves_1 && itemID < EquipmentID.Armor_1)
 		{
 			return EquipmentCategory.Gloves;			
 		}
-		else if(itemID >= EquipmentID.RC1 && itemID < EquipmentID.Rush_Stop)
+		else if(itemID >= EquipmentID.Armor_1 && itemID < EquipmentID.Boots_1)
 		{
 			return EquipmentCategory.Armor;			
 		}
-		else if(itemID >= EquipmentID.Rush_Stop)
+		else if(itemID >= EquipmentID.Boots_1)
 		{
 			return EquipmentCategory.Boots;			
 		}

@@ -1,0 +1,50 @@
+using UnityEngine;
+
+/// <summary>
+/// A unit's AI: holds the top behaviour, updates its chain and hands events to it. Serializable so
+/// that a copy of a unit gets its own controller whose owner is the copy.
+/// </summary>
+[System.Serializable]
+public class ClAIController
+{
+	public Charactor owner;
+	public ClAIBehavior currentBehavior;
+
+	public ClAIController(Charactor owner)
+	{
+		this.owner = owner;
+	}
+
+	/// <summary>
+	/// Ends the current behaviour (and its children), then begins b.
+	/// </summary>
+	public void SetBehavior(ClAIBehavior b)
+	{
+		ClAIBehavior old = currentBehavior;
+		currentBehavior = null;
+		if (old != null)
+			old.End();
+		currentBehavior = b;
+		if (b != null)
+			b.Begin();
+	}
+
+	public void Update(float deltaTime)
+	{
+		ClAIBehavior b = currentBehavior;
+		if (b != null)
+			b.Update(deltaTime);
+	}
+
+	public void SendEvent(EEventType evt)
+	{
+		SendEvent(evt, EventArgs.none);
+	}
+
+	public void SendEvent(EEventType evt, EventArgs args)
+	{
+		ClAIBehavior b = currentBehavior;
+		if (b != null)
+			b.HandleEvent(evt, args ?? EventArgs.none);
+	}
+}

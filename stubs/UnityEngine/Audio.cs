@@ -1,0 +1,41 @@
+// Stand-in for the Unity engine's audio (not Unity's code): nothing is heard; an AudioSource keeps the last clip it
+// played and how many it played, so the player and tests can see the sounds.
+namespace UnityEngine
+{
+	public class AudioClip : Object
+	{
+		public float length;
+
+		public AudioClip()
+		{
+		}
+
+		// Stand-in API for the player.
+		public AudioClip(string name) => this.name = name;
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public float volume = 1f;
+		public bool loop;
+		public AudioClip clip;
+
+		// Stand-in API: the last clip played (Play or PlayOneShot) and the number of clips played.
+		public AudioClip lastPlayed;
+		public int playCount;
+
+		public void Play() => Record(clip);
+
+		public void PlayOneShot(AudioClip clip) => Record(clip);
+
+		public void PlayOneShot(AudioClip clip, float volumeScale) => Record(clip);
+
+		void Record(AudioClip c)
+		{
+			if (c == null)
+				return;
+			lastPlayed = c;
+			playCount++;
+		}
+	}
+}
