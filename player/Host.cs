@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -9,24 +10,31 @@ using UnityEngine;
 public static class Host
 {
 	public const float FrameTime = 1f / 30f;
+	// The lobby server of this run (tests can give it players and ranks, or stop it).
+	public static uLink.LobbyServer Server { get; private set; }
 
 	public static void Boot(string dataDir = null, string serverVersion = null)
 	{
 		Engine.Reset();
-		Application.persistentDataPath = dataDir ?? System.IO.Path.Combine(System.IO.Path.GetTempPath(), "lasthit-player");
+		Application.persistentDataPath = dataDir ?? Path.Combine(Path.GetTempPath(), "lasthit-player");
 		Directory.CreateDirectory(Application.persistentDataPath);
 		MenuScene.Register();
 		GameScenes.Register();
-		new uLink.LobbyServer("127.0.0.1", 9201, serverVersion ?? PlayerData.ClientVersion).Start();
+		Server = new uLink.LobbyServer("127.0.0.1", 9201, serverVersion ?? PlayerData.ClientVersion);
+		Server.Start();
 		Application.LoadLevel("UIMain");
 		Step(5);
 	}
 
 	public static void Step(int frames)
 	{
-		for (int i = 0; i < frames && !Engine.quitRequested; i++)
+		for (int i = 0; i < frames; i++)
 		{
 			Engine.Step(FrameTime);
+			if (Engine.quitRequested)
+			{
+				break;
+			}
 		}
 	}
 
@@ -37,19 +45,38 @@ public static class Host
 		{
 			return string.Empty;
 		}
+		// Script exceptions and messages nobody received while the command ran are told after its answer.
+		Action<string> log = Engine.onLog;
+		StringBuilder errors = new StringBuilder();
+		Engine.onLog = m =>
+		{
+			if (log != null)
+			{
+				log(m);
+			}
+			if (m.Contains("Exception") || m.Contains("has no receiver"))
+			{
+				errors.Append("\nerror: ").Append(m.Split('\n')[0]);
+			}
+		};
 		try
 		{
-			return Run(a[0], a.GetRange(1, a.Count - 1), line);
+			return Run(a[0], a.GetRange(1, a.Count - 1)) + errors;
 		}
 		catch (Exception e)
 		{
-			return "error: " + e.GetType().Name + ": " + e.Message;
+			return "error: " + e.GetType().Name + ": " + e.Message + errors;
+		}
+		finally
+		{
+			Engine.onLog = log;
 		}
 	}
 
-	static string Run(string cmd, List<string> a, string line)
+	static string Run(string cmd, List<string> a)
 	{
 		GameObject go;
+		string rest = string.Join(" ", a);
 		switch (cmd)
 		{
 		case "wait":
@@ -69,10 +96,10 @@ public static class Host
 			Step(1);
 			return "ok";
 		case "click":
-			go = Need(a, 0);
+			go = Need(rest);
 			if (!go.activeInHierarchy)
 			{
-				return "error: not shown: " + a[0];
+				return "error: not shown: " + rest;
 			}
 			go.SendMessage("OnClick");
 			Step(1);
@@ -85,8 +112,13 @@ public static class Host
 			Tap(new Vector2(Num(a, 0), Num(a, 1)));
 			return "ok";
 		case "tapat":
-			go = Need(a, 0);
-			Vector3 p = NGUITools.FindCameraForLayer(go.layer).WorldToScreenPoint(go.transform.position);
+			go = Need(rest);
+			Camera cam = NGUITools.FindCameraForLayer(go.layer);
+			if (cam == null)
+			{
+				return "error: no camera draws layer " + go.layer;
+			}
+			Vector3 p = cam.WorldToScreenPoint(go.transform.position);
 			Tap(new Vector2(p.x, p.y));
 			return string.Format(CultureInfo.InvariantCulture, "ok at {0:0} {1:0}", p.x, p.y);
 		case "drag":
@@ -99,12 +131,13 @@ public static class Host
 			return "ok";
 		case "show":
 			Step(1);
-			return Show(a.Count > 0 ? Need(a, 0) : null);
+			return Show(a.Count > 0 ? Need(rest) : null);
 		case "units":
 			Step(1);
 			return Units();
 		case "quit":
 			Application.Quit();
+			Step(1);
 			return "bye";
 		}
 		return "error: unknown command " + cmd + " (wait send click type tap tapat drag wheel show units quit)";
@@ -230,11 +263,11 @@ public static class Host
 		StringBuilder sb = new StringBuilder();
 		if (from != null && !from.activeInHierarchy)
 		{
-			return Path(from.transform) + " hidden";
+			return PathOf(from.transform) + " hidden";
 		}
 		if (from != null)
 		{
-			Show(from.transform, Path(from.transform), sb);
+			Show(from.transform, PathOf(from.transform), sb);
 		}
 		else
 		{
@@ -263,7 +296,7 @@ public static class Host
 		}
 		else if (label != null)
 		{
-			sb.Append(path).Append(go.GetComponent<ButtonMessage>() != null ? " button \"" : " label \"").Append(label.text).Append('"').Append(Alpha(label)).Append('\n');
+			sb.Append(path).Append(Clickable(go) ? " button \"" : " label \"").Append(label.text).Append('"').Append(Alpha(label)).Append('\n');
 		}
 		if (sprite != null)
 		{
@@ -280,14 +313,27 @@ public static class Host
 		}
 	}
 
+	// Has a behaviour with OnClick (a button, a store item...).
+	static bool Clickable(GameObject go)
+	{
+		foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
+		{
+			if (b.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
 	static string Alpha(UIWidget w)
 	{
 		return w.alpha < 1f ? " alpha " + w.alpha.ToString("0.##", CultureInfo.InvariantCulture) : string.Empty;
 	}
 
-	static string Path(Transform t)
+	static string PathOf(Transform t)
 	{
-		return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
 
 	static string Units()

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 // The menu scene `UIMain` as the scripts find it (names, inspector fields), and the menu's prefabs and placeholder assets.
@@ -34,17 +33,18 @@ public static class MenuScene
 		uiCam.cullingMask = 1 << UILayer;
 		uiCam.transform.position = new Vector3(0, 0, -100);
 
-		// The 3D field behind the menu with the two menu heroes, seen by its own camera (layer Default).
+		// The 3D field behind the menu with the two menu heroes, seen by its own camera (layer Default); each hero
+		// stands 40 ahead of the camera spot StartGame zooms to for it.
 		Transform field = new GameObject("HeroSelectionField").transform;
 		Camera fieldCam = Add<Camera>("Camera", field, 0, 0);
 		fieldCam.cullingMask = 1 << 0;
 		fieldCam.fieldOfView = 45;
-		fieldCam.transform.position = new Vector3(-237, 90, -290);
+		fieldCam.transform.position = new Vector3(-219, 75, -260);
 		Transform hero1Parent = Obj("Hero1", field, 0, 0).transform;
-		hero1Parent.position = new Vector3(-274.582f, 70, -170);
+		hero1Parent.position = new Vector3(-256.5f, 74.3f, -183.4f);
 		GameObject hero1 = Hero("Warrior", hero1Parent, 3.0f);
 		Transform hero2Parent = Obj("Hero2", field, 0, 0).transform;
-		hero2Parent.position = new Vector3(-199.9232f, 66, -170);
+		hero2Parent.position = new Vector3(-181.8f, 67.4f, -183.4f);
 		GameObject hero2 = Hero("Archer", hero2Parent, 2.2f);
 
 		PlayerData pd = new GameObject("PlayerData").AddComponent<PlayerData>();

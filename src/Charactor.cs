@@ -1026,10 +1026,7 @@ public class Charactor : MonoBehaviour
 		// 실제 방어도 
 		float multipel_resultValue = 1f;
 		float final_mr = ( curMR - attackerMRPen ) * ( 1f - attackerMRPenRatio );
-		// The branch tests curMR, not final_mr, so when penetration drives final_mr below zero
-		// while curMR is still positive, the first formula is used with a negative value. Example:
-		// final_mr -50 gives 100/50 = 2.
-		if ( curMR > 0 )	multipel_resultValue = 100f / ( 100f + final_mr );
+		if ( final_mr > 0 )	multipel_resultValue = 100f / ( 100f + final_mr );
 		else				multipel_resultValue = 2f - 100f / ( 100f - final_mr );
 
 		// 데미지 수정

@@ -25,7 +25,9 @@ public class ClAIStateAttack : ClAIBehavior
 	protected override void OnEndBehavior()
 	{
 		owner.isAttackTarget = false;
-		owner.ChangeUnitState(EUnitState.US_IDLE, false);
+		// a dead unit stays dead (its chain is ended when the game stops everyone)
+		if (owner.unitState != EUnitState.US_DEAD)
+			owner.ChangeUnitState(EUnitState.US_IDLE, false);
 	}
 
 	public override string GetDescription()

@@ -67,15 +67,13 @@ public class OptionManager : MonoBehaviour {
 		Vibrateval.text = booltoString(bVibrate);
 	}
 	
-	/// <summary>
-	/// Only the BGM and effect-sound flags are written before Save.
-	/// </summary>
 	public void ApplyOption()
 	{
 		if(_playdata != null)
 		{
 			_playdata.bBgm			= bBgm;
 			_playdata.bEffectSound	= bEffectSound;
+			_playdata.bVibrate		= bVibrate;
 			
 			_playdata.Save();
 		}

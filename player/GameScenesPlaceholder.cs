@@ -1,2 +1,0 @@
-// Placeholder until player/GameScenes.cs lands (delete then).
-public static class GameScenes { public static void Register() { } }
