@@ -95,6 +95,17 @@ public class ClAIBehaviorApproachTarget : ClAIBehaviorMove
 		path.Add(goal);
 	}
 
+	// A chase that is begun again every frame never sees its search end: step straight at the
+	// target meanwhile.
+	protected override void OnWaitForPath(float deltaTime)
+	{
+		if (owner.unitState != EUnitState.US_MOVE)
+			return;
+		path.Add(target.transform.position);
+		Walk(deltaTime);
+		path.Clear();
+	}
+
 	protected override void OnNoPath()
 	{
 		straight = true;

@@ -65,7 +65,10 @@ public class ClAIBehaviorMove : ClAIBehavior
 		if (waitingForPath)
 		{
 			if (owner.game.listSearchRequestUnits.Contains(owner))
+			{
+				OnWaitForPath(deltaTime);
 				return;
+			}
 			TakeCalcedPath();
 			if (finished || isEnded)
 				return;
@@ -161,6 +164,10 @@ public class ClAIBehaviorMove : ClAIBehavior
 
 		if (path.Count > 0 && best.x == owner.moveEndX && best.z == owner.moveEndZ)
 			path[path.Count - 1] = owner.moveEnd;
+	}
+
+	protected virtual void OnWaitForPath(float deltaTime)
+	{
 	}
 
 	protected virtual void OnNoPath()
