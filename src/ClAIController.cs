@@ -1,10 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A unit's AI: holds the top behaviour, updates its chain and hands events to it. Serializable so
-/// that a copy of a unit gets its own controller whose owner is the copy.
+/// A unit's AI: holds the top behaviour, updates its chain and hands events to it.
 /// </summary>
-[System.Serializable]
 public class ClAIController
 {
 	public Charactor owner;

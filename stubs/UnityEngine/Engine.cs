@@ -876,15 +876,8 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				Component copy = (Component)c.ShallowCopy();
+				Component copy = c is MonoBehaviour ? Construct((MonoBehaviour)c) : (Component)c.ShallowCopy();
 				copy.gameObject = go;
-				MonoBehaviour b = copy as MonoBehaviour;
-				if (b != null)
-				{
-					b.awoken = false;
-					b.enableCalled = false;
-					b.started = false;
-				}
 				go.components.Add(copy);
 				map[c] = copy;
 				copies.Add(copy);
@@ -894,6 +887,26 @@ namespace UnityEngine
 				CopyTree(child, go.transform, map, copies);
 			}
 			return go;
+		}
+
+		/// <summary>As Unity does: the copy is constructed (its constructor and initializers run on it), then
+		/// gets the original's serializable values; other references (dictionaries, plain classes) stay fresh.</summary>
+		static MonoBehaviour Construct(MonoBehaviour original)
+		{
+			MonoBehaviour copy = (MonoBehaviour)Activator.CreateInstance(original.GetType(), true);
+			copy.enabled = original.enabled;
+			foreach (FieldInfo f in Fields(original.GetType()))
+			{
+				object v = f.GetValue(original);
+				if (f.IsNotSerialized || (v != null && !f.FieldType.IsValueType && !(v is string) && !(v is Object) && !(v is Array)
+					&& !(v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
+					&& !(v.GetType().Assembly != typeof(object).Assembly && !(v is Delegate) && v.GetType().IsDefined(typeof(SerializableAttribute), false))))
+				{
+					continue;
+				}
+				f.SetValue(copy, v);
+			}
+			return copy;
 		}
 
 		static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
