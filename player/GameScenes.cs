@@ -7,6 +7,8 @@ public static class GameScenes
 {
 	public const int UILayer = 8;
 	const int OptionLayer = 21;		// what ClGameControl casts at through the option camera
+	// The game scene's ClGame in editor mode, with block editing (Host.Boot's `editor`, the player's --editor).
+	public static bool EditorMode;
 
 	// The map: a lane along +z, tiles of 1 unit from the origin.
 	public const int MapWidth = 24;
@@ -39,6 +41,9 @@ public static class GameScenes
 		Transform root = UiRoot();
 		Transform hpPanel = Obj("HpPanel", null, 0, 0).transform;
 		hpPanel.gameObject.layer = UILayer;
+		// the in-game texts' panel, in pixels as "UI Root" is (their scales and rise are in pixels)
+		Transform textPanel = Obj("Texts", hpPanel, 0, 0).transform;
+		textPanel.localScale = new Vector3(2f / 640, 2f / 640, 2f / 640);
 		Transform hud = Obj("HUD", root, 0, 0).transform;
 
 		LimitTimer timer = Add<LimitTimer>("LimitTimer", hud, 0, 290);
@@ -108,6 +113,8 @@ public static class GameScenes
 		minimapImg.AddComponent<MinimapImgPosition>();
 		MinimapPivot pivot = Add<MinimapPivot>("MinimapPivot", minimap, -76, 76);
 		pivot.myTransform = pivot.transform;
+		// turned as MinimapPivot turns it for the camera's yaw 0 (it turns it only when the yaw differs from the turn)
+		pivot.transform.localEulerAngles = new Vector3(0, 0, 180);
 
 		// The result panel, hidden until the stage ends; RankChange beside the dialog, hidden until OK after a rise.
 		Transform result = Obj("Result", root, 0, 0).transform;
@@ -191,6 +198,7 @@ public static class GameScenes
 		game.limitMinute = 3;
 		game.limitSecond = 0;
 		game.hpUiPanel = hpPanel;
+		game.inGameTextPanel = textPanel;
 		game.limitTimer = timer;
 		game.expManager = exp;
 		game.heroHpBarProcess = heroBar;
@@ -199,9 +207,12 @@ public static class GameScenes
 		game.optionCamera = optionCamera;
 		game.equipmentDb = db;
 		game.minimapPivot = pivot;
+		game.isEditorMode = EditorMode;
+		game.editorEditBlock = EditorMode;
 		option.game = game;
 		equipment.game = game;
 		store.game = game;
+		ScenePieces.BuildLastHit(root, terrain, manager);
 	}
 
 	// A rock in the lane: its tiles start blocked (ClGame's block area), its mesh stands at the middle.

@@ -13,9 +13,11 @@ public static class Host
 	// The lobby server of this run (tests can give it players and ranks, or stop it).
 	public static uLink.LobbyServer Server { get; private set; }
 
-	public static void Boot(string dataDir = null, string serverVersion = null)
+	// `editor`: the game scene comes with ClGame.isEditorMode (and its block editing) on, as set in the inspector.
+	public static void Boot(string dataDir = null, string serverVersion = null, bool editor = false)
 	{
 		Engine.Reset();
+		GameScenes.EditorMode = editor;
 		Application.persistentDataPath = dataDir ?? Path.Combine(Path.GetTempPath(), "lasthit-player");
 		Directory.CreateDirectory(Application.persistentDataPath);
 		MenuScene.Register();
@@ -135,12 +137,15 @@ public static class Host
 		case "units":
 			Step(1);
 			return Units();
+		case "shift":
+			Input.SetKey(KeyCode.LeftShift, a.Count == 0 || a[0] != "up");
+			return "ok";
 		case "quit":
 			Application.Quit();
 			Step(1);
 			return "bye";
 		}
-		return "error: unknown command " + cmd + " (wait send click type tap tapat drag wheel show units quit)";
+		return "error: unknown command " + cmd + " (wait send click type tap tapat drag wheel show units shift quit)";
 	}
 
 	// Words split at spaces; "double quotes" keep a path with spaces in one word.

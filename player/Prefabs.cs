@@ -84,6 +84,7 @@ public static class Prefabs
 				Resources.Register("Sound/" + name, new AudioClip(name));
 			}
 		}
+		ScenePieces.RegisterPrefabs();
 	}
 
 	// A unit: its class with the stats, the clips (attack2 only where the code plays it), body collider on the unit's

@@ -48,6 +48,7 @@ public class ClGame : MonoBehaviour
 
 	// UI
 	public Transform hpUiPanel;
+	public Transform inGameTextPanel;		// in UI pixels, as the texts' scales and rise are
 	public LimitTimer limitTimer;
 	public EXPManager expManager;
 	public HeroHpBarProcess heroHpBarProcess;
@@ -785,7 +786,7 @@ public class ClGame : MonoBehaviour
 		if (prefab == null || go == null)
 			return;
 
-		GameObject textObject = hpUiPanel != null ? NGUITools.AddChild(hpUiPanel.gameObject, prefab) : Instantiate(prefab) as GameObject;
+		GameObject textObject = inGameTextPanel != null ? NGUITools.AddChild(inGameTextPanel.gameObject, prefab) : Instantiate(prefab) as GameObject;
 		UiTextShowProcess text = textObject.GetComponent<UiTextShowProcess>();
 		if (text == null)
 			return;

@@ -7,10 +7,16 @@ using Xunit;
 // Drives the player like a user: a fresh data folder per boot, typed commands, and looks at the scene.
 public static class Play
 {
-	// `saved` runs with PlayerPrefs pointed at the new folder before the scene loads (a returning player's data).
+	static string dir;
+
+	// A fresh data folder (the last one is removed); `saved` runs with PlayerPrefs pointed at the new folder before the scene loads (a returning player's data).
 	public static void Boot(string serverVersion = null, Action saved = null)
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "lasthit-test-" + Guid.NewGuid().ToString("N"));
+		if (dir != null && Directory.Exists(dir))
+		{
+			Directory.Delete(dir, true);
+		}
+		dir = Path.Combine(Path.GetTempPath(), "lasthit-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		Application.persistentDataPath = dir;
 		if (saved != null)
@@ -24,7 +30,7 @@ public static class Play
 	public static string Do(params string[] commands)
 	{
 		string output = string.Join("\n", commands.Select(Host.Do));
-		Assert.DoesNotContain("error:", output);
+		Assert.False(output.Contains("error:"), output);
 		return output;
 	}
 

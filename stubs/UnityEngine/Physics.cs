@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's physics (not Unity's code): box, sphere and capsule colliders as simple shapes at
-// their transform, Physics.Raycast, and OnCollisionEnter when two objects' colliders start to overlap. No rigid bodies.
+// their transform, Physics.Raycast, and OnCollisionEnter when two objects' colliders start to overlap (unless the layer
+// matrix, Physics.IgnoreLayerCollision, keeps their layers apart). No rigid bodies.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -192,6 +193,22 @@ namespace UnityEngine
 		public const int AllLayers = -1;
 
 		static HashSet<Pair> touching = new HashSet<Pair>();
+		// the layer collision matrix: bit b of ignoredLayers[a] set when layers a and b never collide
+		static readonly int[] ignoredLayers = new int[32];
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			if (ignore)
+			{
+				ignoredLayers[layer1] |= 1 << layer2;
+				ignoredLayers[layer2] |= 1 << layer1;
+			}
+			else
+			{
+				ignoredLayers[layer1] &= ~(1 << layer2);
+				ignoredLayers[layer2] &= ~(1 << layer1);
+			}
+		}
 
 		// Nearest entry on an enabled collider of an active object whose layer is in the mask, within distance.
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
@@ -234,7 +251,8 @@ namespace UnityEngine
 			{
 				for (int j = i + 1; j < list.Count; j++)
 				{
-					if (!boxes[i].Intersects(boxes[j]) || SameBody(list[i].transform, list[j].transform) || !Overlap(list[i], list[j]))
+					if ((ignoredLayers[list[i].gameObject.layer] & (1 << list[j].gameObject.layer)) != 0 || !boxes[i].Intersects(boxes[j])
+						|| SameBody(list[i].transform, list[j].transform) || !Overlap(list[i], list[j]))
 						continue;
 					Pair p = new Pair(list[i], list[j]);
 					now.Add(p);
