@@ -6,7 +6,7 @@ using Xunit;
 // The game scene's jobs (issue 4, jobs 9-14), played from the menu through `loading` into `last hit` as a user would.
 public class GameTests
 {
-	// A returning player (nickname, how-to-play seen) at the menu.
+	// A returning player (nickname, how-to-play seen) at the menu; the same random draws (swings, crits) each run.
 	static void Boot()
 	{
 		Play.Boot(null, () =>
@@ -14,6 +14,7 @@ public class GameTests
 			PlayerPrefs.SetString("nickname", "Ann");
 			PlayerPrefs.SetInt("see_firsthowtoplay", 1);
 		});
+		Random.seed = 1;
 		Play.Do("click SubUI/Language/Eng");
 	}
 
@@ -220,7 +221,7 @@ public class GameTests
 		string hud = Play.Do("show HpPanel", "show UI Root/HUD/EXPManager");
 		Assert.Contains("CS/Count label \"1\"", hud);
 		Assert.Contains("Digits/Number(Clone) sprite 2\nHpPanel/HeroHpBar_Blue(Clone)/Gold/Digits/Number(Clone) sprite 0\n", hud);
-		Assert.True(hud.Contains("InGameText(Clone) label \"Critical\""), hud + " crit " + hero.curCriticalRatio + " smooth " + Time.smoothDeltaTime + " " + Time.deltaTime + " " + Engine.Roots().Count(r => r.name.StartsWith("InGame")));
+		Assert.Contains("InGameText(Clone) label \"Critical\"", hud);
 		Assert.Contains("EXPManager/EXP slider 0.1\n", hud);
 
 		Charactor dodger = knights[1];

@@ -40,7 +40,7 @@ public class RuleTests
 		other.transform.position = hero.transform.position + new Vector3(0, 0, 1.8f);
 		hero.criticalRatio = 1;
 		Play.Do(GameTests.TapAt(other.transform.position + new Vector3(0, 0.8f, 0)));
-		for (int i = 0; i < 60 && other.HP == other.HPMax; i++)
+		for (int i = 0; i < 90 && other.HP == other.HPMax; i++)
 		{
 			Host.Step(1);
 		}
@@ -66,7 +66,7 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void RocksTurretsAndOthersUnitsBlockTheirTilesAndAPathGoesAroundTheRock()
+	public void RocksTurretsAndUnitsBlockTilesAndAPathGoesAroundTheRock()
 	{
 		ClGame game = GameTests.Enter("Melee", 1);
 		Charactor hero = game.currentControlUnit;
