@@ -309,22 +309,23 @@ namespace UnityEngine
 			{
 				return;
 			}
-			SyncTree(go.transform);
+			ForEachBehaviour(go.transform, SyncBehaviour);
 		}
 
-		static void SyncTree(Transform t)
+		/// <summary>Calls <paramref name="action"/> on every MonoBehaviour of the tree, parents first.</summary>
+		static void ForEachBehaviour(Transform t, Action<MonoBehaviour> action)
 		{
 			foreach (Component c in t.gameObject.components.ToArray())
 			{
 				MonoBehaviour b = c as MonoBehaviour;
 				if (b != null)
 				{
-					SyncBehaviour(b);
+					action(b);
 				}
 			}
 			foreach (Transform child in t.children.ToArray())
 			{
-				SyncTree(child);
+				ForEachBehaviour(child, action);
 			}
 		}
 
@@ -391,7 +392,7 @@ namespace UnityEngine
 			GameObject go = o as GameObject;
 			if (go != null)
 			{
-				DestroyCallbacks(go.transform);
+				ForEachBehaviour(go.transform, DestroyCallbacks);
 				if (go.destroyed)
 				{
 					return;
@@ -417,22 +418,6 @@ namespace UnityEngine
 			else
 			{
 				o.destroyed = true;
-			}
-		}
-
-		static void DestroyCallbacks(Transform t)
-		{
-			foreach (Component c in t.gameObject.components.ToArray())
-			{
-				MonoBehaviour b = c as MonoBehaviour;
-				if (b != null)
-				{
-					DestroyCallbacks(b);
-				}
-			}
-			foreach (Transform child in t.children.ToArray())
-			{
-				DestroyCallbacks(child);
 			}
 		}
 
