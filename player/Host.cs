@@ -17,6 +17,8 @@ public static class Host
 	public static void Boot(string dataDir = null, string serverVersion = null, bool editor = false)
 	{
 		Engine.Reset();
+		// A new boot is a new run: the game's tables (and the animation events they mark as added) start over.
+		ClGlobal.initGameData = false;
 		GameScenes.EditorMode = editor;
 		Application.persistentDataPath = dataDir ?? Path.Combine(Path.GetTempPath(), "lasthit-player");
 		Directory.CreateDirectory(Application.persistentDataPath);

@@ -92,9 +92,6 @@ public class ClGame : MonoBehaviour
 	private int lastUnitID;
 	private int searchCycles;
 
-	// the prefab whose clips got each unit id's events (a new prefab after a reset needs them again)
-	private static Dictionary<EUnitID, GameObject> animEventPrefabs = new Dictionary<EUnitID, GameObject>();
-
 	private static ClGame instance = null;
 	public static ClGame Instance()
 	{
@@ -258,7 +255,7 @@ public class ClGame : MonoBehaviour
 
 		unit.unitID = id;
 		unit.teamType = team;
-		AddUnitAnimEvents(id, prefab, unit.animation);
+		AddUnitAnimEvents(id, unit.animation);
 		RegisterUnit(unit);
 		return unit;
 	}
@@ -322,15 +319,13 @@ public class ClGame : MonoBehaviour
 	/// Adds the unit id's animation events to the clips of the new instance, once per id (the clips
 	/// are shared by every instance of the prefab), with the offset StartGame uses for its heroes.
 	/// </summary>
-	void AddUnitAnimEvents(EUnitID id, GameObject prefab, Animation anim)
+	void AddUnitAnimEvents(EUnitID id, Animation anim)
 	{
 		UnitInfo info = ClGlobal.GetUnitInfo(id);
-		GameObject done;
-		if (info.animEventInserted && animEventPrefabs.TryGetValue(id, out done) && done == prefab)
+		if (info.animEventInserted)
 			return;
 
 		info.animEventInserted = true;
-		animEventPrefabs[id] = prefab;
 
 		if (anim == null)
 			return;
