@@ -42,7 +42,8 @@ public class ClAIController
 	public void SendEvent(EEventType evt, EventArgs args)
 	{
 		ClAIBehavior b = currentBehavior;
-		if (b != null)
+		// a dead unit stays dead: no click or hit starts a behaviour until the game brings it back or removes it
+		if (b != null && owner.unitState != EUnitState.US_DEAD)
 			b.HandleEvent(evt, args ?? EventArgs.none);
 	}
 }

@@ -147,7 +147,8 @@ public class ClGame : MonoBehaviour
 				if (startDelayTime <= 0f)
 					BeginGame();
 			}
-			else
+			// the frame that begins the game counts, as it does for the limit timer
+			if (!isWaitForStart)
 			{
 				playTime += dt;
 			}

@@ -375,26 +375,17 @@ public class ComponentTests
 		Assert.Equal("BGM_InGame", sounds.GetAudioClip("BGM_InGame").name);
 		Assert.Null(sounds.GetAudioClip("BGM_Menu"));
 
-		string data = Path.Combine(Path.GetTempPath(), "lasthit-data-" + System.Guid.NewGuid().ToString("N"));
-		string raw = Path.Combine(data, "scene file", "RawData");
-		Directory.CreateDirectory(raw);
-		string old = Application.dataPath;
-		Application.dataPath = data;
-		try
+		// the folder ships with the program under its data path
+		string log = Path.Combine(Application.dataPath, "scene file", "RawData", "last hitdebug.txt");
+		File.Delete(log);
+		for (int i = 0; i < 2; i++)
 		{
-			for (int i = 0; i < 2; i++)
-			{
-				ClGlobal.LogStart();
-				ClGlobal.LogWrite("cs ");
-				ClGlobal.LogWriteLine("12");
-				ClGlobal.LogEnd();
-			}
+			ClGlobal.LogStart();
+			ClGlobal.LogWrite("cs ");
+			ClGlobal.LogWriteLine("12");
+			ClGlobal.LogEnd();
 		}
-		finally
-		{
-			Application.dataPath = old;
-		}
-		Assert.Equal("cs 12\ncs 12\n", File.ReadAllText(Path.Combine(raw, "last hitdebug.txt")).Replace("\r", string.Empty));
+		Assert.Equal("cs 12\ncs 12\n", File.ReadAllText(log).Replace("\r", string.Empty));
 	}
 
 	[Fact]

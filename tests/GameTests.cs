@@ -249,7 +249,7 @@ public class GameTests
 		Assert.Contains("InGameText(Clone) label \"Miss\"", shown);
 	}
 
-	static string Lives()
+	internal static string Lives()
 	{
 		return string.Concat(Enumerable.Range(1, 5).Select(i => Play.Shown("HpPanel/HeroHpBar_Blue(Clone)/Life/Heart" + i) ? "o" : "-"));
 	}
@@ -295,11 +295,11 @@ public class GameTests
 		ClChamp hero = (ClChamp)game.currentControlUnit;
 		hero.cs = 3;
 		hero.gold = 120;
-		game.limitTimer.SetTime(0, 1);
-		Play.Do("wait 1.1");
+		// a game that runs its whole time shows and sends 3:00
+		Play.Do("wait 180");
 		string result = Play.Do("show UI Root/Result");
 		Assert.Contains("RewardDialog/Hero sprite Melee\n", result);
-		Assert.Contains("RewardDialog/Time label \"0:01\"", result);
+		Assert.Contains("RewardDialog/Time label \"3:00\"", result);
 		Assert.Contains("RewardDialog/Gold label \"+120\"", result);
 		Assert.Contains("RewardDialog/CS label \"3\"", result);
 		Assert.DoesNotContain("Server not Connection", result);

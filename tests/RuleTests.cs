@@ -66,6 +66,38 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void ADeadUnitStaysDeadThroughTapsAndHitsTillTheHeroComesBackOrTheMinionIsRemoved()
+	{
+		ClGame game = GameTests.Enter("Melee", 4);
+		ClChamp hero = (ClChamp)game.currentControlUnit;
+		Charactor knight = GameTests.Units(game, EUnitID.UIDM_Red_1)[0];
+		Charactor blue = GameTests.Units(game, EUnitID.UIDM_Blue_1)[0];
+
+		// the hero killed by a knight, then a tap and a hit while it lies there
+		Vector3 died = hero.transform.position;
+		hero.TakeTrueDamage(hero.HP, knight, false);
+		Play.Do(GameTests.TapAt(died + new Vector3(0, 0, 4)), "wait 0.5");
+		hero.TakeTrueDamage(10, knight, false);
+		Play.Do("wait 1");
+		Assert.Equal(EUnitState.US_DEAD, hero.unitState);
+		Assert.Equal(died, hero.transform.position);
+		Assert.Equal("oooo-", GameTests.Lives());
+		Play.Do("wait 1.2");
+		Assert.Equal(EUnitState.US_IDLE, hero.unitState);
+		Assert.Equal(GameScenes.BlueSpawn, hero.transform.position);
+		Assert.Equal("oooo-", GameTests.Lives());
+
+		// a red knight killed by a blue one while walking is removed, and the hero's hit on it after pays nothing
+		Assert.IsType<ClAIBehaviorMove>(Child(knight));
+		knight.TakeTrueDamage(knight.HP, blue, false);
+		Play.Do("wait 0.1");
+		knight.TakeTrueDamage(1000, hero, false);
+		Play.Do("wait 3");
+		Assert.False(game.dicUnits.ContainsKey(knight.ID));
+		Assert.EndsWith("CS 0 gold 0 level 1 exp 0", Play.Do("units"));
+	}
+
+	[Fact]
 	public void RocksTurretsAndUnitsBlockTilesAndAPathGoesAroundTheRock()
 	{
 		ClGame game = GameTests.Enter("Melee", 1);
