@@ -11,7 +11,6 @@ public class ClAIBehaviorMove : ClAIBehavior
 	protected Vector3 destination;
 	protected float stopDistance;
 	protected Charactor turret;
-	public int index;
 
 	// Points still to walk to, in order.
 	protected List<Vector3> path = new List<Vector3>();
@@ -37,7 +36,6 @@ public class ClAIBehaviorMove : ClAIBehavior
 		: this(owner, turret.transform.position, 0f)
 	{
 		this.turret = turret;
-		this.index = index;
 	}
 
 	protected override void OnBeginBehavior()

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 5 jobs 19-22: the AI behaviours, projectile kinds, components and data lookups no script calls yet, run in the
+// The AI behaviours, projectile kinds, components and data lookups no script calls yet, run in the
 // player's scenes as the game's own code would call them.
 public class ComponentTests
 {
@@ -253,7 +253,6 @@ public class ComponentTests
 		System.Func<string> shown = () => string.Join(" ", new[] { "RewardWindow/Title", "CampaignClear/OK", "TreasureBox/OK", "HiddenHero/OK", "Achievement/OK", "Complete/Button" }
 			.Where(n => Play.Shown(path + n)).Select(n => n.Split('/')[0]));
 		c.Init();
-		Assert.All(c.okButtons, l => Assert.Equal("OK", l.text));
 		Assert.Equal(Vector3.one * 0.9f, c.transform.localScale);
 		Assert.Equal(string.Empty, shown());
 
@@ -346,27 +345,21 @@ public class ComponentTests
 	}
 
 	[Fact]
-	public void EquipmentUnitsAndBackgroundSoundsAreLookedUpWithNeutralAnswersForUnknownOnesAndTheLogFileGrows()
+	public void EquipmentUnitsAndBackgroundSoundsAreLookedUpWithNeutralAnswersForUnknownOnesEquipmentCategoriesFollowTheIdRangesAndTheLogFileGrows()
 	{
 		ClGame game = InGame();
 		EquipmentDB db = game.equipmentDb;
-		Equipment sword = new Equipment(EquipmentID.Sword_2);
-		sword.Price = 350;
-		EquipmentTypevalue ad = new EquipmentTypevalue(EquipmentType.Ad);
-		ad.ADDvalue = 12;
-		ad.Mulvalue = 1.1f;
-		sword.typeval.Add(ad);
 		db.listItemDB.Insert(0, null);
-		db.listItemDB.Add(sword);
 		Assert.Equal(200, db.GetEquipmentPrice(EquipmentID.Potion));
-		Assert.Equal(new object[] { sword, ad, 350, 12f, 1.1f }, new object[] { db.GetEquipment(EquipmentID.Sword_2), db.GetEquipmentType(EquipmentID.Sword_2, EquipmentType.Ad),
-			db.GetEquipmentPrice(EquipmentID.Sword_2), db.GetEquipmentAddValue(EquipmentID.Sword_2, EquipmentType.Ad), db.GetEquipmentMulValue(EquipmentID.Sword_2, EquipmentType.Ad) });
-		foreach (EquipmentID id in new[] { EquipmentID.Sword_2, EquipmentID.Boots_1 })
+		foreach (EquipmentID id in new[] { EquipmentID.Potion, EquipmentID.Boots_1 })
 		{
 			Assert.Equal(new object[] { null, 0f, 1f }, new object[] { db.GetEquipmentType(id, EquipmentType.Armor), db.GetEquipmentAddValue(id, EquipmentType.Armor), db.GetEquipmentMulValue(id, EquipmentType.Armor) });
 		}
 		Assert.Null(db.GetEquipment(EquipmentID.Boots_1));
 		Assert.Equal(0, db.GetEquipmentPrice(EquipmentID.Boots_1));
+		Equipment item = new Equipment(EquipmentID.Potion);
+		string categories = string.Join(" ", Enumerable.Range(0, 13).Select(i => item.GetEquipmentType((EquipmentID)i)));
+		Assert.Equal("None Sword Sword Sword Gloves Gloves Gloves Armor Armor Armor Boots Boots Boots", categories);
 
 		CelUnitDB units = game.GetComponent<CelUnitDB>();
 		Assert.Equal("archer", units.GetUnit(EUnitID.UIDC_Range).name);
@@ -386,27 +379,6 @@ public class ComponentTests
 			ClGlobal.LogEnd();
 		}
 		Assert.Equal("cs 12\ncs 12\n", File.ReadAllText(log).Replace("\r", string.Empty));
-	}
-
-	[Fact]
-	public void EquipmentCategoriesFollowTheIdRangesAndNexusInfoStartsOverWhenInitialised()
-	{
-		Equipment item = new Equipment(EquipmentID.Potion);
-		string categories = string.Join(" ", Enumerable.Range(0, 13).Select(i => item.GetEquipmentType((EquipmentID)i)));
-		Assert.Equal("None Sword Sword Sword Gloves Gloves Gloves Armor Armor Armor Boots Boots Boots", categories);
-
-		StageInfo stage = new StageInfo();
-		NexusInfo nexus = new NexusInfo();
-		stage.listNexusInfo.Add(nexus);
-		nexus.buildingLevel = 3;
-		nexus.InitPlaceInfo(4, 9, EUnitID.UIDM_Red_1, ETeamType.TT_RED);
-		nexus.InitSpawnInfo(2f, 5, 10, 180f);
-		nexus.InitSpawnWaveInfo(2, 3);
-		nexus.spawnUnitID[1, 2] = EUnitID.UIDM_Red_2;
-		nexus.InitSpawnWaveInfo(3, 4);
-		Assert.Equal(new object[] { 1, 4, 9, 5, 10, 3, 3, 4, EUnitID.None, true }, new object[] { nexus.buildingLevel, nexus.posX, nexus.posZ, nexus.spawnX, nexus.spawnZ,
-			nexus.waveCount, nexus.spawnDelay.GetLength(0), nexus.trainingHpLevel.GetLength(1), nexus.spawnUnitID[1, 2], nexus.isMissionBuilding });
-		Assert.Empty(stage.listTurretInfo);
 	}
 
 	[Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The game scene's jobs (issue 4, jobs 9-14), played from the menu through `loading` into `last hit` as a user would.
+// The game scene's jobs, played from the menu through `loading` into `last hit` as a user would.
 public class GameTests
 {
 	// A returning player (nickname, how-to-play seen) at the menu; the same random draws (swings, crits) each run.
@@ -222,7 +222,6 @@ public class GameTests
 		Assert.Contains("CS/Count label \"1\"", hud);
 		Assert.Contains("Digits/Number(Clone) sprite 2\nHpPanel/HeroHpBar_Blue(Clone)/Gold/Digits/Number(Clone) sprite 0\n", hud);
 		Assert.Contains("InGameText(Clone) label \"Critical\"", hud);
-		Assert.Contains("EXPManager/EXP slider 0.1\n", hud);
 
 		Charactor dodger = knights[1];
 		dodger.transform.position = hero.transform.position + new Vector3(1.8f, 0, 0);

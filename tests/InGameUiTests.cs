@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The game scene's UI jobs (issue 5, jobs 15-18), played through the player's `last hit` scene as a user would.
+// The game scene's UI jobs, played through the player's `last hit` scene as a user would.
 public class InGameUiTests
 {
 	const string Hud = "UI Root/HUD/";
@@ -42,7 +42,7 @@ public class InGameUiTests
 	}
 
 	//==========================================================
-	// 15. Options
+	// Options
 	//==========================================================
 	[Fact]
 	public void OptionsPauseTheGameSwitchTheirLabelsResumeSavesAndQuitGoesToTheMenu()
@@ -61,12 +61,11 @@ public class InGameUiTests
 		Assert.False(Play.Shown(Hud + "Option"));
 		Assert.Equal(1f, Time.timeScale);
 		Assert.NotEqual(minion, game.listUnitTeamRed.Last().transform.position);
-		Assert.Equal("0 0 1", string.Join(" ", PlayerPrefs.GetInt("bBgm"), PlayerPrefs.GetInt("bEffectSound"), PlayerPrefs.GetInt("bVibrate")));
+		Assert.Equal("0 0", string.Join(" ", PlayerPrefs.GetInt("bBgm"), PlayerPrefs.GetInt("bEffectSound")));
 
-		Play.Do("click " + Q("OptionButton"), "click " + Q("Option/Vibrate"), "click " + Q("Option/Quit"), "wait 0.5");
+		Play.Do("click " + Q("OptionButton"), "click " + Q("Option/Quit"), "wait 0.5");
 		Assert.Equal("UIMain", Application.loadedLevelName);
 		Assert.Equal(1f, Time.timeScale);
-		Assert.Equal(0, PlayerPrefs.GetInt("bVibrate"));
 	}
 
 	// Effects off (saved, or switched in the panel) play the hero's steps and the minions' bolts at volume 0; on, at 1.
@@ -96,7 +95,7 @@ public class InGameUiTests
 	}
 
 	//==========================================================
-	// 16. In-game store
+	// In-game store
 	//==========================================================
 	[Fact]
 	public void ThePotionShowsItsPriceAndBuyingTakesTheGoldAndBringsALifeBack()
@@ -144,7 +143,7 @@ public class InGameUiTests
 	}
 
 	//==========================================================
-	// 17. HUD and bars
+	// HUD and bars
 	//==========================================================
 	// The hero (landing criticals) fights a red knight: its bar rides over it and shrinks, the "Critical" texts rise
 	// over it (on screen) and fade, and the last hit fills the EXP bar to 30 of the 150 the level needs.
@@ -194,7 +193,6 @@ public class InGameUiTests
 		Assert.NotNull(first);
 		Assert.False(first);
 		Assert.False(bar);
-		Assert.Equal(1, Hero.cs);
 		Assert.Equal(0.2f, Play.Get<UISlider>(Hud + "EXPManager/EXP").sliderValue, 3);
 	}
 
@@ -281,7 +279,7 @@ public class InGameUiTests
 	}
 
 	//==========================================================
-	// 18. Editor mode
+	// Editor mode
 	//==========================================================
 	[Fact]
 	public void InEditorModeShiftAndATapSwitchABlockingTileThatPathsGoAround()

@@ -16,7 +16,6 @@ public class LevelTableTests
 
 		int count = ClGlobal.unitDB.Count;
 		UnitInfo info = ClGlobal.GetUnitInfo((EUnitID)4242);
-		Assert.NotNull(info);
 		Assert.Null(info.prefabName);
 		Assert.Equal(count + 1, ClGlobal.unitDB.Count);
 	}

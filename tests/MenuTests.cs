@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The menu scene's jobs (issue 3), driven through the player's UIMain scene as a user would.
+// The menu scene's jobs, driven through the player's UIMain scene as a user would.
 public class MenuTests
 {
 	static void Saved(string nick = null, int hearts = 5, int cash = 0, bool unlimited = false, bool sawHowto = false)
