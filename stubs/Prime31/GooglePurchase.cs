@@ -18,5 +18,4 @@ public class GooglePurchase
 
 public class GoogleSkuInfo
 {
-	public string productId;
 }

@@ -36,10 +36,6 @@ namespace UnityEngine
 		public float frameRate = 30f;
 		public WrapMode wrapMode;
 
-		public AnimationClip()
-		{
-		}
-
 		// Stand-in API for the player: a clip of that length that loops or plays once.
 		public AnimationClip(string name, float length, bool loop)
 		{
@@ -47,9 +43,6 @@ namespace UnityEngine
 			this.length = length;
 			wrapMode = loop ? WrapMode.Loop : WrapMode.Once;
 		}
-
-		// A copy of the events, ordered by time.
-		public AnimationEvent[] events => _events.ToArray();
 
 		public void AddEvent(AnimationEvent evt)
 		{

@@ -206,11 +206,6 @@ namespace UnityEngine
 			return Get(key, defaultValue);
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			return Get(key, defaultValue);
-		}
-
 		public static string GetString(string key, string defaultValue = "")
 		{
 			return Get(key, defaultValue);
@@ -221,31 +216,9 @@ namespace UnityEngine
 			Set(key, value);
 		}
 
-		public static void SetFloat(string key, float value)
-		{
-			Set(key, value);
-		}
-
 		public static void SetString(string key, string value)
 		{
 			Set(key, value ?? "");
-		}
-
-		public static bool HasKey(string key)
-		{
-			return Values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Values.Remove(key);
-			Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
 		}
 
 		public static void Save()

@@ -6,10 +6,6 @@ namespace UnityEngine
 	{
 		public float length;
 
-		public AudioClip()
-		{
-		}
-
 		// Stand-in API for the player.
 		public AudioClip(string name) => this.name = name;
 	}
@@ -17,14 +13,10 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public float volume = 1f;
-		public bool loop;
-		public AudioClip clip;
 
-		// Stand-in API: the last clip played (Play or PlayOneShot) and the number of clips played.
+		// Stand-in API: the last clip played (PlayOneShot) and the number of clips played.
 		public AudioClip lastPlayed;
 		public int playCount;
-
-		public void Play() => Record(clip);
 
 		public void PlayOneShot(AudioClip clip) => Record(clip);
 

@@ -61,11 +61,6 @@ namespace UnityEngine
 			return owner.GetComponent<T>();
 		}
 
-		public Component GetComponent(string type)
-		{
-			return owner.GetComponent(type);
-		}
-
 		public T GetComponentInChildren<T>() where T : Component
 		{
 			return owner.GetComponentInChildren<T>();
@@ -79,11 +74,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName)
 		{
 			owner.SendMessage(methodName, null);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			owner.SendMessage(methodName, value);
 		}
 
 		/// <summary>Called on a copy made by Instantiate after its fields were copied and remapped; a stand-in

@@ -15,10 +15,6 @@ namespace UnityEngine
 		public int layer;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -26,11 +22,6 @@ namespace UnityEngine
 			myTransform.gameObject = this;
 			components.Add(myTransform);
 			Engine.objects.Add(this);
-		}
-
-		public GameObject gameObject
-		{
-			get { return this; }
 		}
 
 		public Transform transform

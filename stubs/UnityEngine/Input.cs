@@ -42,11 +42,6 @@ namespace UnityEngine
 			get { return current.Length; }
 		}
 
-		public static Touch[] touches
-		{
-			get { return (Touch[])current.Clone(); }
-		}
-
 		public static Touch GetTouch(int index)
 		{
 			return current[index];
@@ -87,13 +82,6 @@ namespace UnityEngine
 		public static void SetTouches(params Touch[] t)
 		{
 			current = t ?? new Touch[0];
-		}
-
-		/// <summary>Stand-in API: mouse position and left button; Down/Up hold for the first frame after a change.</summary>
-		public static void SetMouse(Vector3 position, bool leftButtonDown)
-		{
-			mouse = position;
-			left = leftButtonDown;
 		}
 
 		public static void SetKey(KeyCode key, bool down)

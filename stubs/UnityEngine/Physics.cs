@@ -12,9 +12,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 
-		// World axis-aligned box around the shape.
-		public Bounds bounds => WorldBounds();
-
 		internal virtual Bounds WorldBounds() => new Bounds(transform.position, Vector3.zero);
 
 		// Distance from p to the shape (0 inside).
@@ -176,8 +173,6 @@ namespace UnityEngine
 		public Vector3 normal;
 		public float distance;
 		public Collider collider;
-
-		public Transform transform => collider != null ? collider.transform : null;
 	}
 
 	public class Collision
@@ -190,7 +185,6 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
-		public const int AllLayers = -1;
 
 		static HashSet<Pair> touching = new HashSet<Pair>();
 		// the layer collision matrix: bit b of ignoredLayers[a] set when layers a and b never collide

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's rendering types (not Unity's code): renderers, materials, meshes, textures and the
 // legacy particle emitter. Nothing is drawn; the values set are kept so callers can read them back.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -121,33 +120,20 @@ namespace UnityEngine
 
 	public class LineRenderer : Renderer
 	{
-		Vector3[] positions = new Vector3[2];
-
-		public void SetVertexCount(int count) => Array.Resize(ref positions, count);
-
-		public void SetPosition(int index, Vector3 position) => positions[index] = position;
 	}
 
 	// Arrays are copied in and out, as Unity does.
 	public class Mesh : Object
 	{
 		Vector3[] _vertices = new Vector3[0];
-		Vector3[] _normals = new Vector3[0];
 		Vector2[] _uv = new Vector2[0];
 		Color[] _colors = new Color[0];
 		int[] _triangles = new int[0];
-
-		public Bounds bounds;
 
 		public Vector3[] vertices
 		{
 			get { return (Vector3[])_vertices.Clone(); }
 			set { _vertices = (Vector3[])value.Clone(); }
-		}
-		public Vector3[] normals
-		{
-			get { return (Vector3[])_normals.Clone(); }
-			set { _normals = (Vector3[])value.Clone(); }
 		}
 		public Vector2[] uv
 		{
@@ -165,64 +151,24 @@ namespace UnityEngine
 			set { _triangles = (int[])value.Clone(); }
 		}
 
-		public void Clear()
-		{
-			_vertices = new Vector3[0];
-			_normals = new Vector3[0];
-			_uv = new Vector2[0];
-			_colors = new Color[0];
-			_triangles = new int[0];
-		}
-
-		// Each vertex gets the normalized sum of its triangles' face normals.
+		// Normals and bounds are not kept: nothing here draws or reads them.
 		public void RecalculateNormals()
 		{
-			Vector3[] n = new Vector3[_vertices.Length];
-			for (int i = 0; i + 2 < _triangles.Length; i += 3)
-			{
-				int a = _triangles[i], b = _triangles[i + 1], c = _triangles[i + 2];
-				Vector3 f = Vector3.Cross(_vertices[b] - _vertices[a], _vertices[c] - _vertices[a]);
-				n[a] += f;
-				n[b] += f;
-				n[c] += f;
-			}
-			for (int i = 0; i < n.Length; i++)
-				n[i] = n[i].normalized;
-			_normals = n;
 		}
 
 		public void RecalculateBounds()
 		{
-			if (_vertices.Length == 0)
-			{
-				bounds = new Bounds();
-				return;
-			}
-			Vector3 min = _vertices[0], max = _vertices[0];
-			foreach (Vector3 v in _vertices)
-			{
-				min = Vector3.Min(min, v);
-				max = Vector3.Max(max, v);
-			}
-			bounds = new Bounds((min + max) * 0.5f, max - min);
 		}
 	}
 
 	public class MeshFilter : Component
 	{
 		public Mesh mesh;
-
-		public Mesh sharedMesh
-		{
-			get { return mesh; }
-			set { mesh = value; }
-		}
 	}
 
 	// Legacy particles: nothing is emitted; the settings are kept.
 	public class ParticleEmitter : Component
 	{
-		public bool enabled = true;
 		public bool emit = true;
 		public float minSize = 0.1f;
 		public float maxSize = 0.1f;
