@@ -183,7 +183,7 @@ public static class GameScenes
 		EquipmentDB db = manager.AddComponent<EquipmentDB>();
 		Equipment potionItem = new Equipment(EquipmentID.Potion);
 		potionItem.Price = 200;
-		potionItem.desc_key = "Potion: one life back";
+		potionItem.desc_key = "Potion_Desc";
 		db.listItemDB.Add(potionItem);
 		game.smallTileWidthNum = MapWidth;
 		game.smallTileHeightNum = MapLength;

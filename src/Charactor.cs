@@ -360,8 +360,7 @@ public class Charactor : MonoBehaviour
 					CrossFadeAnim ( "attack" );
 				}
 			}
-
-			if(unitType == EUnitType.UT_CHAMP && !canAttack)
+			else if(unitType == EUnitType.UT_CHAMP && !canAttack)
 			{
 				if(delta_attackDelay > 0)
 				{
@@ -390,11 +389,15 @@ public class Charactor : MonoBehaviour
 
 			UpdateStat();
 
-			// Stunned or paralysed units still refresh their tile index but skip AI, rotation and
-			// tile occupancy updates.
+			// Stunned or paralysed units still refresh their tile and its occupancy but skip AI and
+			// rotation.
 			if ( ( CCState & ECCStatus.CC_STUN ) > 0 || ( CCState & ECCStatus.CC_PARALYYZED) > 0) {
+				game.smallTileInfo[smallTileIndexZ, smallTileIndexX].pathType &= ~EPathType.PT_BLOCK_UNIT;
+				game.smallTileInfo[smallTileIndexZ, smallTileIndexX].standingUnit = null;
 				smallTileIndexX = game.GetSmallTileXIndex(transform.position.x);
 				smallTileIndexZ = game.GetSmallTileZIndex(transform.position.z);
+				game.smallTileInfo[smallTileIndexZ, smallTileIndexX].pathType |= EPathType.PT_BLOCK_UNIT;
+				game.smallTileInfo[smallTileIndexZ, smallTileIndexX].standingUnit = this;
 				return;
 			}
 
@@ -1181,7 +1184,7 @@ public class Charactor : MonoBehaviour
 	public void InitHpBar ( ETeamType teamType, Transform hpUiPanel ) // 생성할 때..
 	{
 		if ( unitHpBarManager != null )
-			Destroy ( unitHpBarManager );
+			Destroy ( unitHpBarManager.gameObject );
 
 		string prefabName = hpBarPrefabBaseName;
 		if ( teamType == ETeamType.TT_BLUE )
@@ -2181,13 +2184,11 @@ public class Charactor : MonoBehaviour
 				// For a nexus target a node within 3 tiles on both axes counts as reached.
 				if ( System.Math.Abs ( bestNode.x - target.smallTileIndexX ) < 4 && System.Math.Abs ( bestNode.z - target.smallTileIndexZ ) < 4 )
 				{
-					// These tests OR the flag, so each is non-zero and any node within that range
-					// is accepted; indices here are [x, z] while the rest of the class uses [z,
-					// x].
-					if ( ( game.smallTileInfo [ bestNode.x + 1, bestNode.z ].pathType | EPathType.PT_BLOCK_STRUCTURE ) != 0 ||
-						( game.smallTileInfo [ bestNode.x - 1, bestNode.z ].pathType | EPathType.PT_BLOCK_STRUCTURE ) != 0 ||
-						( game.smallTileInfo [ bestNode.x, bestNode.z + 1 ].pathType | EPathType.PT_BLOCK_STRUCTURE ) != 0 ||
-						( game.smallTileInfo [ bestNode.x, bestNode.z - 1 ].pathType | EPathType.PT_BLOCK_STRUCTURE ) != 0 )
+					// A node next to a structure tile is accepted.
+					if ( ( game.smallTileInfo [ bestNode.z, bestNode.x + 1 ].pathType & EPathType.PT_BLOCK_STRUCTURE ) != 0 ||
+						( game.smallTileInfo [ bestNode.z, bestNode.x - 1 ].pathType & EPathType.PT_BLOCK_STRUCTURE ) != 0 ||
+						( game.smallTileInfo [ bestNode.z + 1, bestNode.x ].pathType & EPathType.PT_BLOCK_STRUCTURE ) != 0 ||
+						( game.smallTileInfo [ bestNode.z - 1, bestNode.x ].pathType & EPathType.PT_BLOCK_STRUCTURE ) != 0 )
 					{
 						bFound = true;
 					}

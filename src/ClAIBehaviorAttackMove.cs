@@ -220,6 +220,6 @@ public class ClAIBehaviorAttackMove : ClAIBehavior
 
     protected override void DeregisterEventListeners()
     {
-        owner.checkSight = true;
+        owner.checkSight = false;
     }
 }

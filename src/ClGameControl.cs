@@ -19,7 +19,7 @@ public class ClGameControl : MonoBehaviour
     /// Divisor that scales squared pinch distances to screen size, keeping zoom speed similar
     /// across resolutions.
     /// </summary>
-    private float zoomInOutBaseDistance     = Screen.width * 10f;
+    private float zoomInOutBaseDistance;
 	public float movePositionCheckMaxDistance = 2f;
 
     #region INSTANCE
@@ -35,6 +35,7 @@ public class ClGameControl : MonoBehaviour
     {
         // The static instance is only set here, so Instance() returns null before Start runs.
         instance = this;
+        zoomInOutBaseDistance = Screen.width * 10f;
         game = this.gameObject.GetComponent<ClGame>();
         
         Camera cam = ClCamera.Instance().camera;
@@ -312,7 +313,7 @@ public class ClGameControl : MonoBehaviour
             {
                 game.OnClickTerrainPosition(hit.point);
             }
-            else if (controlUnit != null)
+            else if (controlUnit != null && controlUnit.IsControllable())
             {
                 #region GROUND_CONTROL
                 GameObject groundObj = hit.collider.gameObject;

@@ -260,7 +260,7 @@ public static class ClGlobal
 		GetUnitInfo(EUnitID.UIDC_DragonKnight).ParticleEvt("idle2", 0.75f, "effect/dragon knight/idle2/dragon knight idle2", string.Empty, EPSpawnType.Parent, 0.0f, new Vector3(0.0f, 2.7f, -0.25f));		
 		GetUnitInfo(EUnitID.UIDC_Melee).ParticleEvt("attack", 0.41f, "effect/warrior/warrior attack", string.Empty, EPSpawnType.World, 0.0f, new Vector3(0, 0, 0));		
 		GetUnitInfo(EUnitID.UIDM_Blue_1).ParticleEvt("attack", 0.4f, "effect/melee minion/melee minion hit", string.Empty, EPSpawnType.Parent, 0.0f, new Vector3(0, 0, 0));		
-		GetUnitInfo(EUnitID.UIDM_Blue_2).ParticleEvt("attack2", 0.4f, "effect/melee minion/melee minion hit", string.Empty, EPSpawnType.Parent, 0.0f, new Vector3(0, 0, 0));		
+		GetUnitInfo(EUnitID.UIDM_Blue_1).ParticleEvt("attack2", 0.4f, "effect/melee minion/melee minion hit", string.Empty, EPSpawnType.Parent, 0.0f, new Vector3(0, 0, 0));		
 		GetUnitInfo(EUnitID.UIDM_Red_1).ParticleEvt("attack", 0.4f, "effect/melee minion/melee minion hit", string.Empty, EPSpawnType.Parent, 0.0f, new Vector3(0, 0, 0));		
 		GetUnitInfo(EUnitID.UIDM_Red_1).ParticleEvt("attack2", 0.4f, "effect/melee minion/melee minion hit", string.Empty, EPSpawnType.Parent, 0.0f, new Vector3(0, 0, 0));
 		GetUnitInfo(EUnitID.UIDM_Red_3).ParticleEvt("attack", 0.05f, "effect/cannon minion/cannon fire", string.Empty, EPSpawnType.Parent, 0.0f, new Vector3(0, 0, 0));

@@ -57,7 +57,7 @@ public class ClMinionRange : ClMinion
 		if(penetratingProjectiles)
 		{
 			projClass = game.SpawnDirectionProjectile(fireProjectileName, this, firePos, (target.transform.position -transform.position ).normalized, (int)projectileLayer, isBaseAttack);
-			projClass.flyingMaxDistance = curAttackRange + unitRadius + target.unitRadius;
+			if( projClass != null ) projClass.flyingMaxDistance = curAttackRange + unitRadius + target.unitRadius;
 		}
 		else
 		projClass = game.SpawnTargetProjectile(fireProjectileName, this, firePos, target, (int)projectileLayer, isBaseAttack);

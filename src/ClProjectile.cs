@@ -348,7 +348,7 @@ public class ClProjectile :  MonoBehaviour {
             NeedCollision = true;
         }
 
-        if ( taker.teamType == ETeamType.TT_RED && collider.tag == "RedMinion")
+        if ( taker.teamType == ETeamType.TT_RED && collider.tag == "BlueMinion")
         {
             NeedCollision = true;
         }
@@ -423,8 +423,8 @@ public class ClProjectile :  MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Flies until within about 0.71 units of targetVec (sqrMagnitude 0.5). The owner and its
-	/// target must exist, because the owner's target is read on every step.
+	/// Flies until within about 0.71 units of targetVec (sqrMagnitude 0.5), or until it lands. The
+	/// owner and its target must exist, because the owner's target is read on every step.
 	/// </summary>
 	IEnumerator MoveGroundProjectile() {
         Charactor parent = null;
@@ -466,6 +466,7 @@ public class ClProjectile :  MonoBehaviour {
             // Height 1 or lower counts as landing and triggers the area blast.
             if (transform.position.y <= 1) {
                 OnCollisionEnter_GroundProjectile();
+                break;
             }
         }
        
@@ -688,8 +689,9 @@ public class ClProjectile :  MonoBehaviour {
     }
 
     /// <summary>
-    /// Each unit ID triggers the mine at most once. With an explosionEffect the mine is destroyed
-    /// on its first trigger; without one it stays and can trigger for other units.
+    /// Each unit ID triggers the mine at most once. With an explosionEffect the mine goes off on its
+    /// first trigger and is destroyed when its sound ends; without one it stays and can trigger for
+    /// other units.
     /// </summary>
     void OnCollisionEnter_MineProjectile(ref Collision collision) {
         if (listColID == null) {
@@ -723,7 +725,8 @@ public class ClProjectile :  MonoBehaviour {
 
             if (explosionEffect != null) {
                 ParticleHelper.StartParticleEffect(null, explosionEffect, transform.position);
-                Destroy(gameObject);
+                listColID = null;
+                Destroy(gameObject, explosionSound ? explosionSound.length : 0f);
             }
         }
     }
@@ -820,6 +823,8 @@ public class ClProjectile :  MonoBehaviour {
 
         if (explosionSound) {
             audio.PlayOneShot(explosionSound);
+            transform.parent = null;
+            Destroy(gameObject, explosionSound.length);
         }
 
         Destroy(deleteObject);

@@ -43,6 +43,8 @@ public class HowtoPlay : MonoBehaviour {
 			DescUpdate(Localization.instance.Get(_pages[_currentPage].key));
 
 			_finger.Set_LocalPos(_pages[_currentPage].FingerPos);
+			_highlight.Set_LocalPos(_pages[_currentPage].HightLightPos);
+			_highlight.Set_LocalScale(_pages[_currentPage].HightLightScale);
 		}
 		else {
 			_image.atlas = null;

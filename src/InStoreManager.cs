@@ -75,7 +75,7 @@ public class InStoreManager : MonoBehaviour {
 	{
 		_upitem_select_icon.spriteName				    = _upitem_selectequipment.ID.ToString();
 		_upitem_select_icon.alpha = 1.0f;
-		_upitem_select_desc.text					    = _upitem_selectequipment.desc_key + "\nPrice : " + _upitem_selectequipment.Price;
+		_upitem_select_desc.text					    = Localization.instance.Get(_upitem_selectequipment.desc_key) + "\nPrice : " + _upitem_selectequipment.Price;
 	}
 	
 	public void trun_On()

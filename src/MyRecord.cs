@@ -36,7 +36,7 @@ public class MyRecord : MonoBehaviour {
 	public void Update_MyWeeklyCsRecord(int weekrank, int weekhero, int weekcs, int weektime, int topcs, int totalcs, int playcount) {
 
 		if(playcount > 0) {
-			myAVG.text = string.Format("{0} CS", (float)(totalcs / playcount));
+			myAVG.text = string.Format("{0} CS", (float)totalcs / playcount);
 		}
 		else {
 			myAVG.text = "0 CS";

@@ -94,7 +94,7 @@ public class PositionToMinimapPos : MonoBehaviour
 
         float localscale    = localBaseScale + _height * rotationScaleOffset;
 
-        if(localscale < maxScale)
+        if(localscale > maxScale)
             localscale = maxScale;
 
         myTransform.localScale = new Vector3(localscale, localscale, 1);

@@ -127,7 +127,7 @@ public class RankChange : MonoBehaviour
 			}
 			else if (opdir.magnitude <= 0.02f)
 			{
-				boprankMove_done = false;
+				boprankMove_done = true;
 			}
 		}
 	}

@@ -155,6 +155,17 @@ public class ComponentTests
 		Assert.Equal(new int[] { 30, 30, 0 }, reds.Select(r => (int)System.Math.Round(r.HPMax - r.HP)));
 		Assert.Equal(new Vector3(12, 0.1f, 40), Engine.Roots().Single(o => o.name == "blast(Clone)").transform.position);
 
+		// a shell with a blast sound stays for the sound, but blasts once
+		shell = Fire(game, "Shell", wizard, new Vector3(12, 6, 40), reds[0], EProjectileTargetType.PTT_GROUND);
+		shell.targetVec = new Vector3(12, 0, 40);
+		shell.PhysicalDamage = 33;
+		shell.explosionSound = new AudioClip("boom") { length = 1 };
+		shell.StartGroundProjectileProcess();
+		Play.Do("wait 1");
+		Assert.True(shell);
+		Assert.Equal(1, shell.audio.playCount);
+		Assert.Equal(new int[] { 60, 60, 0 }, reds.Select(r => (int)System.Math.Round(r.HPMax - r.HP)));
+
 		Charactor far = Unit(game, EUnitID.UIDM_Red_1, 12, 46);
 		Play.Do("wait 2");
 		shell = Fire(game, "Shell", wizard, new Vector3(12, 1.2f, 30), far, EProjectileTargetType.PTT_PARABOLA);

@@ -246,6 +246,10 @@ public class GameTests
 			shown = Play.Do("show HpPanel");
 		}
 		Assert.Contains("InGameText(Clone) label \"Miss\"", shown);
+
+		// a bolt that can't be spawned is not fired
+		wizard.projectileName2 = "NoSuchBolt";
+		Play.Do("wait 1.5");
 	}
 
 	internal static string Lives()

@@ -109,6 +109,16 @@ public class RuleTests
 		// behind the rock: queued for the search
 		Assert.Equal(REQUEST_PATH_RESULT.RPR_REGISTERED, hero.RequestPathToPosition(new Vector3(4.5f, 0, 34.5f)));
 		Assert.Contains(hero, game.listSearchRequestUnits);
+
+		// a stunned knight pushed aside takes its block along
+		Play.Do("wait 2.5");
+		Charactor knight = GameTests.Units(game, EUnitID.UIDM_Red_1)[0];
+		knight.CCState = ECCStatus.CC_STUN;
+		int x = knight.smallTileIndexX, z = knight.smallTileIndexZ;
+		knight.transform.position += new Vector3(6, 0, 0);
+		Play.Do("wait 0.1");
+		Assert.False(game.IsTileBlocked(x, z, EPathType.PT_BLOCK_UNIT));
+		Assert.Equal(knight, game.smallTileInfo[z, x + 6].standingUnit);
 	}
 
 	[Fact]
@@ -149,6 +159,23 @@ public class RuleTests
 		Assert.IsType<ClAIBehaviorMove>(Child(hero));
 		Play.Do("wait 1.5");
 		Assert.True((hero.transform.position - spot).magnitude < 0.1f, hero.transform.position.ToString());
+
+		// a swing cut short after its hit leaves the rest of it as a delay, which a new attack waits out
+		knight.transform.position = hero.transform.position + new Vector3(0, 0, 1.8f);
+		Play.Do(GameTests.TapAt(knight.transform.position + new Vector3(0, 0.8f, 0)));
+		float hp = knight.HP;
+		for (int i = 0; i < 90 && knight.HP == hp; i++)
+		{
+			Host.Step(1);
+		}
+		Play.Do(GameTests.TapAt(hero.transform.position + new Vector3(0, 0, -3)), GameTests.TapAt(knight.transform.position + new Vector3(0, 0.8f, 0)));
+		float delay = hero.delta_attackDelay;
+		int frames = 0;
+		for (; frames < 90 && !hero.canAttack; frames++)
+		{
+			Host.Step(1);
+		}
+		Assert.Equal(delay / hero.attackSpeedRatio, frames / 30f, 1);
 	}
 
 	[Fact]
